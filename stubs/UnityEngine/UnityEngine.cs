@@ -274,7 +274,7 @@ public static class Engine
         foreach (var (to, other) in new[] { (a, b), (b, a) })
         {
             object arg = message.StartsWith("OnTrigger") ? other : new Collision2D { gameObject = other.gameObject };
-            to.gameObject.components.ForEach(c => Send(c, message, arg));
+            if (to) to.gameObject.components.ForEach(c => Send(c, message, arg));
         }
     }
 }
