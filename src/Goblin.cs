@@ -31,6 +31,7 @@ public class Goblin : MonoBehaviour
 
     private void FixedUpdate()
     {
+        if (hp <= 0) return;
         // Once the player is gone or has no health, goblins stop chasing and attacking.
         if (player == null || player.darah <= 0)
         {
@@ -93,7 +94,8 @@ public class Goblin : MonoBehaviour
 
     public void TakeDamage(float damage)
     {
-        // Every punch lowers hp: 250 hp takes five 50-damage hits.
+        if (hp <= 0) return;
+        // Punches lower hp to 0: 250 hp takes five 50-damage hits.
         hp -= damage;
         anim.Play("Takedamage");
 

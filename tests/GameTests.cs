@@ -49,6 +49,7 @@ public class GameTests
         Command("punch 0.3");
         Command("punch 0.3");
         Command("punch 0.3");
+        Command("punch 0.3");
         Assert.Contains("goblin hp 0 Death", Command("punch"));
         Assert.Contains("monster defeated", console.ToString());
         Assert.Contains("goblin gone", Command("wait 1"));

@@ -9,7 +9,7 @@ namespace UnityEngine.SceneManagement
         public int buildIndex;
     }
 
-    // The scenes in build order, each a name and its builder; a load happens at the frame's end.
+    // The scenes in build order; a load happens at the frame's end.
     public static class SceneManager
     {
         public static List<(string name, Action build)> scenes = new();

@@ -31,7 +31,6 @@ public struct Vector3(float x, float y, float z)
 
     public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
     {
-        t = Math.Clamp(t, 0, 1);
         float ma = a.magnitude, mb = b.magnitude, angle = MathF.Acos(Math.Clamp((a.x * b.x + a.y * b.y + a.z * b.z) / (ma * mb), -1, 1));
         if (!(angle > 1e-4f)) return a + (b - a) * t;
         return (a * (MathF.Sin((1 - t) * angle) / ma) + b * (MathF.Sin(t * angle) / mb)) * ((ma + (mb - ma) * t) / MathF.Sin(angle));
